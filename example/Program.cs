@@ -97,7 +97,7 @@ public static class Program
         player.mainCamera = camera;
         Box(player, 1);
 
-        Box(Spawn<Transform>("Obelisk", 0, 3), 1);
+        Spawn<BoxCollider2D>("Obelisk", 0, 3);
 
         GameManagerCamp manager = Spawn<GameManagerCamp>("GameManager");
         manager.player = player;
@@ -137,12 +137,12 @@ public static class Program
         manager.textExpToLevelUp = Spawn<TextMeshProUGUI>("TextExpToLevelUp");
     }
 
-    // A new object of the scene at (x, y, z), with a component T (a Transform is there already).
+    // A new object of the scene at (x, y, z), with a component T.
     static T Spawn<T>(string name, float x = 0, float y = 0, float z = 0) where T : Component, new()
     {
         GameObject gameObject = new GameObject(name);
         gameObject.transform.position = new Vector3(x, y, z);
-        return gameObject.GetComponent<T>() ?? gameObject.AddComponent<T>();
+        return gameObject.AddComponent<T>();
     }
 
     static BoxCollider2D Box(Component owner, float size)
