@@ -75,7 +75,8 @@ public static class Program
 
     static string State()
     {
-        Vector3 position = GameObject.Find("Player").transform.position;
+        GameObject player = GameObject.Find("Player");
+        Vector3 position = player.transform.position;
 
         if (Engine.scene == "CampScene")
         {
@@ -84,8 +85,8 @@ public static class Program
         }
 
         GameManagerArcade manager = GameObject.Find("GameManager").GetComponent<GameManagerArcade>();
-        PlayerArcade player = GameObject.Find("Player").GetComponent<PlayerArcade>();
-        return $"{Engine.scene} player {position} quad ({player.x}, {player.y}) enemies {Object.FindObjectsOfType<EnemyArcade>().Length}"
+        PlayerArcade arcade = player.GetComponent<PlayerArcade>();
+        return $"{Engine.scene} player {position} quad ({arcade.x}, {arcade.y}) enemies {Object.FindObjectsOfType<EnemyArcade>().Length}"
             + $" level {manager.textLevel.text} exp {manager.textExp.text} expToLevelUp {manager.textExpToLevelUp.text}";
     }
 

@@ -16,7 +16,7 @@ public abstract class Game
     // One frame at a time, for at most that many seconds, until it is done.
     protected static bool WaitFor(Func<bool> done, float seconds)
     {
-        for (float time = 0; time < seconds && !done(); time += 1 / 60f)
+        for (float time = 0; time < seconds && !done(); time += UnityEngine.Time.deltaTime)
         {
             Program.Run("wait 0.01");
         }
