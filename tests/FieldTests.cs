@@ -19,14 +19,21 @@ public class FieldTests : Game
 
     static EnemyArcade[] Enemies() => Object.FindObjectsOfType<EnemyArcade>();
 
-    // One more enemy; it and the first wave stay in the quads where they are put.
-    EnemyArcade Place(int x, int y)
+    // The first wave, from any edge, is put away before it enters a quad: nothing stands round the player.
+    static void PutAwayTheFirstWave()
     {
-        EnemyArcade enemy = Object.Instantiate(manager.enemyBasic, new Vector3(x, y, -1), Quaternion.identity).GetComponent<EnemyArcade>();
         foreach (EnemyArcade each in Enemies())
         {
-            each.speed = 0;
+            each.gameObject.SetActive(false);
         }
+    }
+
+    // One enemy alone on the field; it stays in the quad where it is put.
+    EnemyArcade Place(int x, int y)
+    {
+        PutAwayTheFirstWave();
+        EnemyArcade enemy = Object.Instantiate(manager.enemyBasic, new Vector3(x, y, -1), Quaternion.identity).GetComponent<EnemyArcade>();
+        enemy.speed = 0;
         return enemy;
     }
 
@@ -39,7 +46,7 @@ public class FieldTests : Game
             Assert.Equal((i % 9, i / 9), (manager.miniQuad[i % 9, i / 9].GetComponent<MiniQuad>().x, manager.miniQuad[i % 9, i / 9].GetComponent<MiniQuad>().y));
         }
 
-        // Toward (0, 4): the first wave comes from another side.
+        PutAwayTheFirstWave();
         Program.Run("click 528 540");
         Assert.Contains("player (0.00, 4.00, 0.00) quad (0, 4)", Program.Run("wait 1"));
         Assert.Equal((0, 4), (manager.x, manager.y));
@@ -50,9 +57,7 @@ public class FieldTests : Game
     {
         player.inUI = true;
 
-        EnemyArcade[] wave = Enemies();
-        Assert.Equal(5, wave.Length);
-        Assert.True(wave.All(e => e.transform.position.y == 1) || wave.All(e => e.transform.position.y == 7) || wave.All(e => e.transform.position.x == 7));
+        Assert.Equal(5, Enemies().Length);
 
         List<int> counts = new List<int>();
         foreach (string wait in new[] { "wait 14", "wait 7", "wait 14", "wait 13", "wait 11", "wait 8" })
@@ -61,6 +66,22 @@ public class FieldTests : Game
             counts.Add(Enemies().Length);
         }
         Assert.Equal(new[] { 5, 10, 15, 20, 26, 32 }, counts);
+
+        // New runs: each first wave keeps to one edge, and each of the four edges has its turn.
+        bool[] seen = new bool[4];
+        for (int run = 0; run < 200 && !seen.All(side => side); run++)
+        {
+            Program.Start();
+            Program.Run("GoField");
+            EnemyArcade[] wave = Enemies();
+            bool[] on = { wave.All(e => e.transform.position.y == 1), wave.All(e => e.transform.position.x == 7), wave.All(e => e.transform.position.y == 7), wave.All(e => e.transform.position.x == 1) };
+            Assert.Contains(true, on);
+            for (int side = 0; side < 4; side++)
+            {
+                seen[side] |= on[side];
+            }
+        }
+        Assert.All(seen, Assert.True);
     }
 
     [Fact]

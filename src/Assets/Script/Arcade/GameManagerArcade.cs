@@ -100,14 +100,14 @@ public class GameManagerArcade : MonoBehaviour
         spawnYMin = (y - 3 >= 0 ? y - 3 : 0);
         spawnYMax = (y + 3 < 9  ? y + 3 : 8);
 
-        int randomNumber = UnityEngine.Random.Range(0, 3);
+        int randomNumber = UnityEngine.Random.Range(0, 4);
 
         switch(randomNumber)
         {
             case 0: posY = spawnYMin; break; 
             case 1: posX = spawnXMax; break; 
             case 2: posY = spawnYMax; break; 
-            case 3: posX = spawnXMax; break; 
+            case 3: posX = spawnXMin; break; 
         }
 
         for(int i = 0; i < nbEnemyToSpawn; i++)
