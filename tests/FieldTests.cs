@@ -153,12 +153,12 @@ public class FieldTests : Game
     }
 
     [Fact]
-    public void ExpAtTheThresholdDoesNotLevelUpAndPastItWrapsAndTheThresholdGrowsByTenAWave()
+    public void ExpBelowTheThresholdDoesNotLevelUpAndAtItWrapsAndTheThresholdGrowsByTenAWave()
     {
-        manager.GiveExp(20);
-        Assert.Equal(("0", "20", "20"), (manager.textLevel.text, manager.textExp.text, manager.textExpToLevelUp.text));
+        manager.GiveExp(19);
+        Assert.Equal(("0", "19", "20"), (manager.textLevel.text, manager.textExp.text, manager.textExpToLevelUp.text));
 
         manager.GiveExp(1);
-        Assert.Equal(("1", "1", "30"), (manager.textLevel.text, manager.textExp.text, manager.textExpToLevelUp.text));
+        Assert.Equal(("1", "0", "30"), (manager.textLevel.text, manager.textExp.text, manager.textExpToLevelUp.text));
     }
 }

@@ -148,7 +148,7 @@ public class GameManagerArcade : MonoBehaviour
 
         textExp.text = exp.ToString();
 
-        if(exp > expToLevelUp)
+        if(exp >= expToLevelUp)
         {
             level++;
 
