@@ -74,6 +74,8 @@ namespace UnityEngine
         public const float Infinity = float.PositiveInfinity;
 
         public static float Atan2(float y, float x) => MathF.Atan2(y, x);
+
+        public static float Max(float a, float b) => MathF.Max(a, b);
     }
 
     public static class Random

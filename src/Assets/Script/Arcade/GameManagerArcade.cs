@@ -138,7 +138,7 @@ public class GameManagerArcade : MonoBehaviour
 
         if(spawnInterval > 5)
         {
-            spawnInterval -= waveSpawned / 2;  
+            spawnInterval = Mathf.Max(spawnInterval - waveSpawned / 2, 5);  
         }
     }
 
