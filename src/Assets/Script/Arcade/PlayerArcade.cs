@@ -167,7 +167,7 @@ public class PlayerArcade : MonoBehaviour
             {
                 enemyList.AddRange(manager.miniQuad[x - 1, y].GetComponent<MiniQuad>().listEnemy);
                 enemyList.AddRange(manager.miniQuad[x - 1, y - 1].GetComponent<MiniQuad>().listEnemy);
-                enemyList.AddRange(manager.miniQuad[x, y + -1].GetComponent<MiniQuad>().listEnemy);
+                enemyList.AddRange(manager.miniQuad[x, y - 1].GetComponent<MiniQuad>().listEnemy);
                 if (enemyList.Count > 0)
                 {
                     return GetClosestEnemy(enemyList);
@@ -189,8 +189,8 @@ public class PlayerArcade : MonoBehaviour
         }
         else if(y == 8 && x != 0 && x != 8)
         {
-            enemyList.AddRange(manager.miniQuad[x - 1, y + -1].GetComponent<MiniQuad>().listEnemy);
-            enemyList.AddRange(manager.miniQuad[x, y + -1].GetComponent<MiniQuad>().listEnemy);
+            enemyList.AddRange(manager.miniQuad[x - 1, y - 1].GetComponent<MiniQuad>().listEnemy);
+            enemyList.AddRange(manager.miniQuad[x, y - 1].GetComponent<MiniQuad>().listEnemy);
             enemyList.AddRange(manager.miniQuad[x + 1, y - 1].GetComponent<MiniQuad>().listEnemy);
 
             enemyList.AddRange(manager.miniQuad[x - 1, y].GetComponent<MiniQuad>().listEnemy);
