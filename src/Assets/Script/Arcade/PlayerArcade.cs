@@ -47,15 +47,15 @@ public class PlayerArcade : MonoBehaviour
             {
                 elapsedTime = 0;
 
-                EnemyArcade test = SearchTarget();
+                EnemyArcade target = SearchTarget();
                 
-                if(test != null && test.gameObject != null && test.fictiveLife > 0)
+                if(target != null && target.gameObject != null && target.fictiveLife > 0)
                 {
-                    test.fictiveLife -= damage;
+                    target.fictiveLife -= damage;
 
                     GameObject GoFireBall = Instantiate(fireBall, transform.position, Quaternion.identity);
 
-                    GoFireBall.GetComponent<FireBallArcade>().Initialisation(test.gameObject, 1);
+                    GoFireBall.GetComponent<FireBallArcade>().Initialisation(target.gameObject, 1);
                 }
             }
 
